@@ -95,7 +95,7 @@ namespace Sharpex2D
             while (true)
             {
                 Application.DoEvents();
-                if (_game.IsExiting || _window.IsDisposed || !_window.Visible)
+                if (_game.IsExiting || !_window.Visible)
                 {
                     break;
                 }
@@ -120,6 +120,15 @@ namespace Sharpex2D
             _renderer = renderer;
             _window = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : new Form();
             _window.ClientSize = new Size(640, 480);
+            // Closing the window ends the loop first; the window closes after OnClose.
+            _window.FormClosing += (sender, e) =>
+            {
+                if (!_game.IsExiting)
+                {
+                    e.Cancel = true;
+                    _game.ExitGame();
+                }
+            };
             var device = new GraphicsDevice();
             ((DirectXRenderer) renderer).Attach(_window, device);
             Components.Get<InputManager>().Attach(_window, device);
