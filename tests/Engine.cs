@@ -110,12 +110,14 @@ namespace Games.Tests
     }
 
     /// <summary>
-    /// Keeps what is drawn: the strings, and the textures stretched into rectangles.
+    /// Keeps what is drawn: the strings, the textures with their places, and the ellipses.
     /// </summary>
     internal class RecordingRenderer : IRenderer
     {
         public readonly List<string> Texts = new List<string>();
         public readonly List<Rectangle> Stretched = new List<Rectangle>();
+        public readonly List<KeyValuePair<ITexture, Vector2>> Drawn = new List<KeyValuePair<ITexture, Vector2>>();
+        public readonly List<Rectangle> Ellipses = new List<Rectangle>();
 
         public void Begin()
         {
@@ -127,6 +129,7 @@ namespace Games.Tests
 
         public void DrawTexture(ITexture texture, Vector2 position, Color color)
         {
+            Drawn.Add(new KeyValuePair<ITexture, Vector2>(texture, new Vector2(position.X, position.Y)));
         }
 
         public void DrawTexture(ITexture texture, Rectangle destination, Color color)
@@ -159,6 +162,7 @@ namespace Games.Tests
 
         public void DrawEllipse(IPen pen, Rectangle rectangle)
         {
+            Ellipses.Add(rectangle);
         }
     }
 }

@@ -80,6 +80,7 @@ namespace SpaceDefender.Core
 
             content.Add("GameProjectile1", Content.Load<DirectXTexture>("projectile1.png"));
             content.Add("GameProjectile2", Content.Load<DirectXTexture>("projectile2.png"));
+            content.Add("GameMinion1", Content.Load<DirectXTexture>("minion1.png"));
 
             content.Add("ButtonClick", Content.Load<Sound>("click.wav"));
 
