@@ -250,6 +250,19 @@ namespace Games.Tests
             Assert.Equal(215.61f, player.Position.Y, 3);
         }
 
+        [Theory]
+        [InlineData(0.3f)]
+        [InlineData(-0.3f)]
+        public void TheBirdIsDrawnAtAVerticalSpeedOf0Point3(float speed)
+        {
+            var player = new Player {Velocity = new Vector2(0, speed)};
+            var renderer = new RecordingRenderer();
+
+            player.Render(renderer);
+
+            Assert.Single(renderer.Drawn);
+        }
+
         private static Rectangle[] Draw(PipeProvider pipes)
         {
             var renderer = new RecordingRenderer();

@@ -351,6 +351,49 @@ namespace Games.Tests
             Assert.Equal(3, Drawn("GameProjectile1") + Drawn("GameProjectile2"));
         }
 
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TwoOverlappingShotsCancelWhereverThePartnerStandsInTheList(bool shotAhead)
+        {
+            Player player = StartMission(0, 0);
+            Engine.Tick(190);
+            player.ChargeTime = float.MaxValue;
+            player.Charge = 15;
+            var keyboard = SGL.Components.Get<Sharpex2D.Framework.Input.InputManager>().Keyboard;
+            if (shotAhead)
+            {
+                Engine.Hit(Keys.D1);
+                Engine.Tick(6);
+            }
+
+            // The second of two shots fired on consecutive ticks moves into the first.
+            keyboard.States.Press(Keys.D1);
+            Engine.Tick(2);
+            keyboard.States.Release(Keys.D1);
+
+            object texture = SGL.Components.Get<ContentStorage>().GetContent("GameProjectile1");
+            var renderer = new RecordingRenderer();
+            player.EnemyProvider.Render(renderer);
+            float[] left = renderer.Drawn.Where(drawn => drawn.Key == texture).Select(drawn => drawn.Value.X).ToArray();
+            Assert.Equal(shotAhead ? 1 : 0, left.Length);
+            Assert.All(left, x => Assert.True(x > 130));
+        }
+
+        [Theory]
+        [InlineData(0.5f, 0.5f)]
+        [InlineData(-0.3f, -0.5f)]
+        public void AnEnemyStepThatWouldPassItsTargetSnapsOntoIt(float x, float y)
+        {
+            Engine.Start(new MainGame());
+            var enemy = new Enemy {Position = new Vector2(100, 100), TargetPosition = new Vector2(100 + x, 100 + y)};
+
+            enemy.Tick(16);
+
+            Assert.Equal(100 + x, enemy.Position.X, 3);
+            Assert.Equal(100 + y, enemy.Position.Y, 3);
+        }
+
         private static string Text(MessageProvider messages)
         {
             var renderer = new RecordingRenderer();

@@ -242,7 +242,8 @@ namespace SpaceDefender.Core
                 {
                     bool removed = false;
                     // Two overlapping projectiles cancel each other. Removing index i first shifts
-                    // the later items down, so the partner is removed at j - 1.
+                    // the later items down, so a partner after i is removed at j - 1, one before it
+                    // at j.
                     for (int j = 0; j <= _projectiles.Count - 1; j++)
                     {
                         var proj = _projectiles[j];
@@ -252,10 +253,9 @@ namespace SpaceDefender.Core
                             {
                                 removed = true;
                                 _projectiles.RemoveAt(i);
-                                if (j > 0)
-                                    _projectiles.RemoveAt(j - 1);
-                                j--;
-                                i--;
+                                _projectiles.RemoveAt(j > i ? j - 1 : j);
+                                i -= j > i ? 1 : 2;
+                                break;
                             }
                         }
                     }

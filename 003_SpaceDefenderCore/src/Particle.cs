@@ -118,7 +118,7 @@ namespace SpaceDefender.Core
 
             if (curDirection.X < 0)
             {
-                if ((curDirection.X - Speed > 0))
+                if ((curDirection.X + Speed > 0))
                 {
                     Position.X = TargetPosition.X;
                 }
@@ -146,7 +146,7 @@ namespace SpaceDefender.Core
 
             if (curDirection.Y < 0)
             {
-                if ((curDirection.Y - Speed > 0))
+                if ((curDirection.Y + Speed > 0))
                 {
                     Position.Y = TargetPosition.Y;
                 }

@@ -38,8 +38,8 @@ namespace FlyingBird.Core
 
         public void Render(IRenderer renderer)
         {
-            // Exactly plus or minus 0.3 matches no branch, so no sprite is drawn on such a tick.
-            if (Velocity.Y > -0.3f && Velocity.Y < 0.3f)
+            // From -0.3 to 0.3, both included, the bird is drawn level.
+            if (Velocity.Y >= -0.3f && Velocity.Y <= 0.3f)
             {
                 renderer.DrawTexture(_bird,Position,Color.White);
             }
