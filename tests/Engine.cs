@@ -73,16 +73,22 @@ namespace Games.Tests
         }
 
         /// <summary>
-        /// Runs a program's message loop while a timer does one step every 100 ms; after the last
-        /// step it closes the open windows if the program has not ended within five seconds.
+        /// Runs a program's message loop while a timer does one step every 100 ms once the
+        /// program's engine has started; after the last step it closes the open windows if the
+        /// program has not ended within five seconds.
         /// </summary>
         public static void Drive(Action program, params Action[] steps)
         {
             var next = 0;
+            ComponentManager before = SGL.Components;
             using (var timer = new Timer {Interval = 100})
             {
                 timer.Tick += (sender, e) =>
                 {
+                    if (SGL.Components == before)
+                    {
+                        return;
+                    }
                     if (next < steps.Length)
                     {
                         steps[next]();
