@@ -96,10 +96,13 @@ namespace Games.Tests
             Assert.Equal(0, Drawn("MouseParticles_ParticleTexture"));
             Assert.Equal(0, Drawn("Universe_CometsTexture"));
 
+            var window = (System.Windows.Forms.Form) typeof(SGL).GetField("_window", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             Engine.Click(40, 190);
             Assert.True(SGL.Components.Get<GraphicsDevice>().DisplayMode.Scaling);
+            Assert.Equal(System.Windows.Forms.FormBorderStyle.None, window.FormBorderStyle);
             Engine.Click(40, 190);
             Assert.False(SGL.Components.Get<GraphicsDevice>().DisplayMode.Scaling);
+            Assert.Equal(System.Windows.Forms.FormBorderStyle.Sizable, window.FormBorderStyle);
 
             Engine.Click(180, 250);
             Assert.Equal(0.75f, SoundManager.Volume, 3);

@@ -126,12 +126,12 @@ namespace SpaceDefender.Core
                 if (_settings.IsFullscreen)
                 {
                     SGL.Components.Get<GraphicsDevice>().DisplayMode.Scaling = true;
-                    SGL.Components.Get<RenderTarget>().SurfaceControl.SetWindowStyle(SurfaceStyle.NormalResizeable);
+                    SGL.Components.Get<RenderTarget>().SurfaceControl.SetWindowStyle(SurfaceStyle.None);
                 }
                 else
                 {
                     SGL.Components.Get<GraphicsDevice>().DisplayMode.Scaling = false;
-                    SGL.Components.Get<RenderTarget>().SurfaceControl.SetWindowStyle(SurfaceStyle.None);
+                    SGL.Components.Get<RenderTarget>().SurfaceControl.SetWindowStyle(SurfaceStyle.NormalResizeable);
                 }
                 _lastScreenState = _settings.IsFullscreen;
             }

@@ -48,16 +48,18 @@ namespace SpaceDefender.Core.Effects
             foreach (var message in _messages)
             {
                 // Every due, unshown message overwrites the current one, so when several are due
-                // together the last in the list wins. The time counter also grows once per due
-                // message each tick.
+                // together the last in the list wins.
                 if (message.AlreadyShowed == false && currentWorldTime >= message.AtGameTime)
                 {
                     _currentMessage = message.Value;
                     _duration = message.Duration;
                     _curMsg = message;
-                    _durationLeft += elapsed;
                 }
             }
+
+            // The time counter grows once per tick while a message is shown.
+            if (_curMsg != null && !_curMsg.AlreadyShowed)
+                _durationLeft += elapsed;
 
             // When the counted time reaches the duration, the message is marked shown and cleared.
             // A zero duration clears it on its first due tick.
