@@ -12,10 +12,10 @@ namespace SpaceDefender.Core.Scenes {
     using Sharpex2D.Framework.Input;
     using Sharpex2D.Framework.Math;
     public class DifficultyScene : Scene {
-        private DifficultySwitch _switch1;
-        private MainMenuButton _button1;
-        private MainMenuButton _button2;
-        private Label _label1;
+        private DifficultySwitch _difficultySwitch;
+        private MainMenuButton _backButton;
+        private MainMenuButton _startButton;
+        private Label _descriptionLabel;
 
         private Map _map;
 
@@ -28,33 +28,33 @@ namespace SpaceDefender.Core.Scenes {
             UIManager.Tick(elapsed);
             // The description text is rebuilt every tick so it follows the switch as soon as it
             // changes.
-            switch (_switch1.Difficulty) {
+            switch (_difficultySwitch.Difficulty) {
                 case 1:
-                    _label1.Text = "Verringerte Antriebskosten"+Environment.NewLine+"Höhere Energie Regeneration";
+                    _descriptionLabel.Text = "Verringerte Antriebskosten"+Environment.NewLine+"Höhere Energie Regeneration";
                     break;
                 case 2:
-                    _label1.Text = "Normale Antriebskosten"+Environment.NewLine+"Normale Energie Regeneration";
+                    _descriptionLabel.Text = "Normale Antriebskosten"+Environment.NewLine+"Normale Energie Regeneration";
                     break; 
                 case 3:
-                    _label1.Text = "Hohe Antriebskosten"+Environment.NewLine+"Geringe Energie Regeneration";
+                    _descriptionLabel.Text = "Hohe Antriebskosten"+Environment.NewLine+"Geringe Energie Regeneration";
                     break;
             }
-            if (_button2.IsMouseDown(MouseButtons.Left)) {
+            if (_startButton.IsMouseDown(MouseButtons.Left)) {
                 _soundManager.Play(_buttonClick);
                 // The GameScene instance held by SceneManager is reused; SetMap must run before
                 // SetScene so the game starts with the chosen map and difficulty.
                 GameScene scene = SGL.Components.Get<SceneManager>().Get<GameScene>();
                 // The difficulty passed here reaches Player, which only knows values 1, 2 and 3.
-                scene.SetMap(_map, _switch1.Difficulty);
+                scene.SetMap(_map, _difficultySwitch.Difficulty);
                 SGL.Components.Get<SceneManager>().SetScene(scene);
             }
-            if (_button1.IsMouseDown(MouseButtons.Left)) {
+            if (_backButton.IsMouseDown(MouseButtons.Left)) {
                 _soundManager.Play(_buttonClick);
                 SGL.Components.Get<SceneManager>().SetScene(SGL.Components.Get<SceneManager>().Get<LevelScene>());
             }
             // This only plays the click sound; the switch changes its own value through
             // UIManager.Tick.
-            if (_switch1.IsMouseDown(MouseButtons.Left)) {
+            if (_difficultySwitch.IsMouseDown(MouseButtons.Left)) {
                 _soundManager.Play(_buttonClick);
             }
 
@@ -85,23 +85,23 @@ namespace SpaceDefender.Core.Scenes {
         }
 
         private void BuildUI() {
-                _switch1 = new DifficultySwitch(UIManager) {
+                _difficultySwitch = new DifficultySwitch(UIManager) {
                     Visible = true,
                     Position = new Vector2(145, 150),
                     Size = new UISize(350, 30),
 
                 };
-                _label1 = new Label(UIManager) {
+                _descriptionLabel = new Label(UIManager) {
                     Visible = true,
                     Position = new Vector2(145, 210)
                 };
-                _button1 = new MainMenuButton(UIManager) {
+                _backButton = new MainMenuButton(UIManager) {
                     Visible = true,
                     Size = new UISize(250, 30),
                     Position = new Vector2(60, 400),
                     Text = "Zurück",
                 };
-                _button2 = new MainMenuButton(UIManager) {
+                _startButton = new MainMenuButton(UIManager) {
                     Visible = true,
                     Size = new UISize(250, 30),
                     Position = new Vector2(330, 400),

@@ -13,17 +13,17 @@ namespace SpaceDefender.Core.Scenes {
 
     public class GameConfigScene : Scene {
 
-        private CheckBox _checkBox1;
+        private CheckBox _mouseParticlesCheckBox;
 
-        private CheckBox _checkBox2;
+        private CheckBox _backgroundCometsCheckBox;
 
-        private CheckBox _checkBox3;
+        private CheckBox _fullscreenCheckBox;
 
         private readonly GameSettings _settings;
 
-        private MainMenuButton _button1;
+        private MainMenuButton _backButton;
 
-        private PercentageSlider _percentageSlider1;
+        private PercentageSlider _volumeSlider;
 
         private Sound _buttonClick;
 
@@ -60,13 +60,13 @@ namespace SpaceDefender.Core.Scenes {
         {
             // Settings are copied from the controls on every tick, so changes take effect at once
             // without a save step.
-            _settings.IsMouseParticlesEnabled = _checkBox1.Checked;
-            _settings.IsBackgroundCometsEnabled = _checkBox2.Checked;
-            _settings.IsFullscreen = _checkBox3.Checked;
+            _settings.IsMouseParticlesEnabled = _mouseParticlesCheckBox.Checked;
+            _settings.IsBackgroundCometsEnabled = _backgroundCometsCheckBox.Checked;
+            _settings.IsFullscreen = _fullscreenCheckBox.Checked;
             // The slider's 0–100 percentage becomes a 0–1 volume; 75 gives 0.75.
-            _settings.OverallVolume = _percentageSlider1.Percentage / 100f;
+            _settings.OverallVolume = _volumeSlider.Percentage / 100f;
 
-            if (_button1.IsMouseDown(MouseButtons.Left))
+            if (_backButton.IsMouseDown(MouseButtons.Left))
             {
                 _soundManager.Play(_buttonClick);
                 SGL.Components.Get<SceneManager>().SetScene(SGL.Components.Get<SceneManager>().Get<MainMenuScene>());
@@ -80,22 +80,22 @@ namespace SpaceDefender.Core.Scenes {
         private void BuildUI()
         {
 
-            _checkBox1 = new CheckBox(UIManager)
+            _mouseParticlesCheckBox = new CheckBox(UIManager)
             {
                 Position = new Vector2(30, 100), Visible = true, Text = "Maus Partikel", Checked = _settings.IsMouseParticlesEnabled
             };
 
-            _checkBox2 = new CheckBox(UIManager)
+            _backgroundCometsCheckBox = new CheckBox(UIManager)
             {
                 Position = new Vector2(30, 140), Visible = true, Text = "Hintergrund Kometen", Checked = _settings.IsBackgroundCometsEnabled
             };
 
-            _checkBox3 = new CheckBox(UIManager)
+            _fullscreenCheckBox = new CheckBox(UIManager)
             {
                 Position = new Vector2(30, 180), Visible = true, Text = "Vollbildmodus", Checked = _settings.IsFullscreen
             };
 
-            _button1 = new MainMenuButton(UIManager)
+            _backButton = new MainMenuButton(UIManager)
             {
                 Visible = true,
                 Text = "Zurück",
@@ -103,7 +103,7 @@ namespace SpaceDefender.Core.Scenes {
                 Size = new UISize(250, 30),
             };
 
-            _percentageSlider1 = new PercentageSlider(UIManager)
+            _volumeSlider = new PercentageSlider(UIManager)
             {
                 Visible = true,
                 Position = new Vector2(30, 240),

@@ -13,9 +13,9 @@ namespace SpaceDefender.Core.Scenes {
     using Sharpex2D.Framework.Math;
 
     public class MainMenuScene : Scene {
-        private MainMenuButton _button1;
-        private MainMenuButton _button2;
-        private MainMenuButton _button3;
+        private MainMenuButton _startButton;
+        private MainMenuButton _settingsButton;
+        private MainMenuButton _exitButton;
 
         private DirectXTexture _titleTexture;
         private DirectXFont _versionHintFont;
@@ -27,15 +27,15 @@ namespace SpaceDefender.Core.Scenes {
 
         public override void Tick(float elapsed) {
             UIManager.Tick(elapsed);
-            if (_button1.IsMouseDown(MouseButtons.Left)) {
+            if (_startButton.IsMouseDown(MouseButtons.Left)) {
                 _soundManager.Play(_buttonClick);
                 SGL.Components.Get<SceneManager>().SetScene(SGL.Components.Get<SceneManager>().Get<LevelScene>());
             }
-            if (_button2.IsMouseDown(MouseButtons.Left)) {
+            if (_settingsButton.IsMouseDown(MouseButtons.Left)) {
                 _soundManager.Play(_buttonClick);
                 SGL.Components.Get<SceneManager>().SetScene(SGL.Components.Get<SceneManager>().Get<GameConfigScene>());
             }
-            if (_button3.IsMouseDown(MouseButtons.Left)) {
+            if (_exitButton.IsMouseDown(MouseButtons.Left)) {
                 _soundManager.Play(_buttonClick);
                 SGL.Components.Get<MainGame>().ExitGame();
             }
@@ -61,19 +61,19 @@ namespace SpaceDefender.Core.Scenes {
         }
 
         private void BuildUI() {
-            _button1 = new MainMenuButton(UIManager) {
+            _startButton = new MainMenuButton(UIManager) {
                 Visible = true,
                 Size = new UISize(250, 30),
                 Position = new Vector2(195, 200),
                 Text = "Spiel starten",
             };
-            _button2 = new MainMenuButton(UIManager) {
+            _settingsButton = new MainMenuButton(UIManager) {
                 Visible = true,
                 Size = new UISize(250, 30),
                 Position = new Vector2(195, 250),
                 Text = "Einstellungen",
             };
-            _button3 = new MainMenuButton(UIManager) {
+            _exitButton = new MainMenuButton(UIManager) {
                 Visible = true,
                 Size = new UISize(250, 30),
                 Position = new Vector2(195, 300),
