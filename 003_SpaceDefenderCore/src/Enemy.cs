@@ -56,7 +56,7 @@ namespace SpaceDefender.Core
         public int TextureType { get; set; }
         public int MaxHealth { get; set; }
         public int MaxShield { get; set; }
-        public float SizeYDivideTwo { get; set; }
+        public float SizeYDividedTwo { get; set; }
 
         /// <summary>
         /// Integer percentage, truncated: 55 of 110 gives 50. Returns 0 when MaxHealth is unset.

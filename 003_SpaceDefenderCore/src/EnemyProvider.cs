@@ -100,7 +100,7 @@ namespace SpaceDefender.Core
                 // Size and half-height come from the texture, so hit boxes and the muzzle height
                 // follow the artwork.
                 enemy.Size = new Vector2(enemy.Texture.Width, enemy.Texture.Height);
-                enemy.SizeYDivideTwo = enemy.Texture.Height / 2;
+                enemy.SizeYDividedTwo = enemy.Texture.Height / 2;
 
                 // Health and shield start full each time a provider is built for the map.
                 enemy.Health = enemy.MaxHealth;
@@ -210,7 +210,7 @@ namespace SpaceDefender.Core
                         {
                             Texture = _projectile1,
                             Damage = _currentEnemy.Damage,
-                            Position = new Vector2(_currentEnemy.Position.X + 2, _currentEnemy.Position.Y + _currentEnemy.SizeYDivideTwo),
+                            Position = new Vector2(_currentEnemy.Position.X + 2, _currentEnemy.Position.Y + _currentEnemy.SizeYDividedTwo),
                             Speed = -5f,
                             FromEnemy = true,
                             Size = new Vector2(8, 3)
@@ -222,7 +222,7 @@ namespace SpaceDefender.Core
                         {
                             Texture = _projectile2,
                             Damage = _currentEnemy.Damage * 3,
-                            Position = new Vector2(_currentEnemy.Position.X + 2, _currentEnemy.Position.Y + _currentEnemy.SizeYDivideTwo),
+                            Position = new Vector2(_currentEnemy.Position.X + 2, _currentEnemy.Position.Y + _currentEnemy.SizeYDividedTwo),
                             Speed = -3f,
                             FromEnemy = true,
                             Size = new Vector2(15, 4)
