@@ -18,12 +18,12 @@ namespace FlyingBird.Core
         private readonly List<PipePair> _pipes;
 
 
-        private float _difficulty;
-        private float _helper;
+        private float _spawnInterval;
+        private float _spawnTimer;
         private readonly GameRandom _random;
         private readonly Player _player;
         private float _pipeSpeed;
-        private float _pipeGateWay;
+        private float _gatewaySize;
 
         public PipeProvider(Player player)
         {
@@ -39,14 +39,14 @@ namespace FlyingBird.Core
         /// </summary>
         public void Tick(float elapsed)
         {
-            _helper += elapsed;
+            _spawnTimer += elapsed;
 
             // Resetting to zero drops any overshoot, so intervals drift slightly longer than
-            // _difficulty.
-            if (_helper >= _difficulty)
+            // _spawnInterval.
+            if (_spawnTimer >= _spawnInterval)
             {
-                _helper = 0;
-                var pair = new PipePair {GatewaySize = _pipeGateWay};
+                _spawnTimer = 0;
+                var pair = new PipePair {GatewaySize = _gatewaySize};
                 // Top pipe height is drawn from _random.Next(30, 210), which fixes where the gap
                 // falls.
                 pair.SetTopPipe(_random.Next(30, 210));
@@ -58,19 +58,19 @@ namespace FlyingBird.Core
             // scrolled off, and the list is emptied only by Reset.
             foreach (var pipePair in _pipes)
             {
-                if (pipePair.Position.X > (0 - 80))
+                if (pipePair.Position.X > -80)
                 {
                     pipePair.Position.X -= _pipeSpeed;
                     // 46 by 33 is the bird's hitbox at its current position.
-                    var helper = new Rectangle(_player.Position.X,_player.Position.Y,46,33);
+                    var birdBounds = new Rectangle(_player.Position.X,_player.Position.Y,46,33);
 
                     // The extra 26 covers the cap texture drawn under the top pipe.
-                    if (helper.Intersects(new Rectangle(pipePair.Position.X, 0, 53, pipePair.TopPipeHeight + 26)))
+                    if (birdBounds.Intersects(new Rectangle(pipePair.Position.X, 0, 53, pipePair.TopPipeHeight + 26)))
                     {
                         IsCollided = true;
                     }
 
-                    if (helper.Intersects(new Rectangle(pipePair.Position.X, pipePair.BottomPipeY - 26, 53, pipePair.BottomPipeHeight + 26)))
+                    if (birdBounds.Intersects(new Rectangle(pipePair.Position.X, pipePair.BottomPipeY - 26, 53, pipePair.BottomPipeHeight + 26)))
                     {
                         IsCollided = true;
                     }
@@ -91,7 +91,7 @@ namespace FlyingBird.Core
             for (int i = 0; i < _pipes.Count; i++)
             {
                 var pipePair = _pipes[i];
-                if (pipePair.Position.X > (0 - 80))
+                if (pipePair.Position.X > -80)
                 {
                     renderer.DrawTexture(_pipe,new Rectangle(pipePair.Position.X,pipePair.Position.Y,53,pipePair.TopPipeHeight),Color.White);
 
@@ -123,23 +123,23 @@ namespace FlyingBird.Core
             Score = 0;
             IsCollided = false;
             _pipes.Clear();
-            _helper = 0;
+            _spawnTimer = 0;
             switch (Option.Difficulty)
             {
                 case Difficulty.Easy:
-                    _difficulty = 1800;
+                    _spawnInterval = 1800;
                     _pipeSpeed = 2f;
-                    _pipeGateWay = 130;
+                    _gatewaySize = 130;
                     break;
                 case Difficulty.Normal:
-                    _difficulty = 1500;
+                    _spawnInterval = 1500;
                     _pipeSpeed = 2.9f;
-                    _pipeGateWay = 120;
+                    _gatewaySize = 120;
                     break;
                 case Difficulty.Hard:
-                    _difficulty = 1200;
+                    _spawnInterval = 1200;
                     _pipeSpeed = 3.5f;
-                    _pipeGateWay = 110;
+                    _gatewaySize = 110;
                     break;
             }
         }
