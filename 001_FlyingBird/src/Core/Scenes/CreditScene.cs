@@ -17,7 +17,7 @@ namespace FlyingBird.Core.Scenes
     public class CreditScene : IScene
     {
         private ITexture _background;
-        private IFont _font, _font2;
+        private IFont _font, _footerFont;
         private InputManager _input;
 
         public void Tick(float elapsed)
@@ -47,7 +47,7 @@ namespace FlyingBird.Core.Scenes
             DrawCentered(renderer,
                 !InputMode.IsGamePadSupported
                     ? "Drücke {Escape} um zurück zum Menü zu gelangen"
-                    : "Drücke {B} um zurück zum Menü zu gelangen", _font2, 430);
+                    : "Drücke {B} um zurück zum Menü zu gelangen", _footerFont, 430);
         }
 
         private static void DrawCentered(IRenderer renderer, string text, IFont font, float y)
@@ -66,12 +66,12 @@ namespace FlyingBird.Core.Scenes
             if (!Program.GDI)
             {
                 _font = new DirectXFont(new Typeface {FamilyName = "Segoe UI", Size = 22});
-                _font2 = new DirectXFont(new Typeface {FamilyName = "Segoe UI", Size = 18});
+                _footerFont = new DirectXFont(new Typeface {FamilyName = "Segoe UI", Size = 18});
             }
             else
             {
                 _font = new GdiFont(new Typeface {FamilyName = "Segoe UI", Size = 22});
-                _font2 = new GdiFont(new Typeface {FamilyName = "Segoe UI", Size = 18});
+                _footerFont = new GdiFont(new Typeface {FamilyName = "Segoe UI", Size = 18});
             }
         }
 

@@ -20,7 +20,7 @@ namespace FlyingBird.Core.Scenes
         private readonly Player _player;
         private readonly PipeProvider _pipeProvider;
         private readonly WorldEnvironment _world;
-        private IFont _font, _font2;
+        private IFont _font, _footerFont;
         private InputManager _input;
         private bool _gameOver;
 
@@ -104,8 +104,8 @@ namespace FlyingBird.Core.Scenes
                 string footer = !InputMode.IsGamePadSupported
                     ? "Drücke {Escape} um zurück zum Menü zu gelangen"
                     : "Drücke {B} um zurück zum Menü zu gelangen";
-                renderer.DrawString(footer, _font2,
-                    new Vector2(320 - renderer.MeasureString(footer, _font2).X/2, 430), Color.Black);
+                renderer.DrawString(footer, _footerFont,
+                    new Vector2(320 - renderer.MeasureString(footer, _footerFont).X/2, 430), Color.Black);
             }
         }
 
@@ -122,12 +122,12 @@ namespace FlyingBird.Core.Scenes
             if (!Program.GDI)
             {
                 _font = new DirectXFont(new Typeface {FamilyName = "Segoe UI", Size = 22});
-                _font2 = new DirectXFont(new Typeface {FamilyName = "Segoe UI", Size = 18});
+                _footerFont = new DirectXFont(new Typeface {FamilyName = "Segoe UI", Size = 18});
             }
             else
             {
                 _font = new GdiFont(new Typeface {FamilyName = "Segoe UI", Size = 22});
-                _font2 = new GdiFont(new Typeface {FamilyName = "Segoe UI", Size = 18});
+                _footerFont = new GdiFont(new Typeface {FamilyName = "Segoe UI", Size = 18});
             }
         }
 

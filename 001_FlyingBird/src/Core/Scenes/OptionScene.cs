@@ -18,7 +18,7 @@ namespace FlyingBird.Core.Scenes
     public class OptionScene : IScene
     {
         private ITexture _background;
-        private IFont _font,_font2;
+        private IFont _font,_footerFont;
         private readonly Rectangle _displayMain = new Rectangle(205,220,400,30);
 
         /// <summary>
@@ -100,18 +100,18 @@ namespace FlyingBird.Core.Scenes
                 _displayFooter =
                     new Rectangle(
                         320 -
-                        (renderer.MeasureString("   Drücke {Escape} um zurück zum Menü zu gelangen", _font2).X/2), 430,
+                        (renderer.MeasureString("   Drücke {Escape} um zurück zum Menü zu gelangen", _footerFont).X/2), 430,
                         400, 30);
-                renderer.DrawString("    Drücke {Escape} um zurück zum Menü zu gelangen\n Drücke {Pfeiltaste} um den Schwierigkeitsgrad zu ändern", _font2, _displayFooter, Color.Black);
+                renderer.DrawString("    Drücke {Escape} um zurück zum Menü zu gelangen\n Drücke {Pfeiltaste} um den Schwierigkeitsgrad zu ändern", _footerFont, _displayFooter, Color.Black);
             }
             else
             {
                 _displayFooter =
                    new Rectangle(
                        320 -
-                       (renderer.MeasureString("   Drücke {B} um zurück zum Menü zu gelangen", _font2).X / 2), 430,
+                       (renderer.MeasureString("   Drücke {B} um zurück zum Menü zu gelangen", _footerFont).X / 2), 430,
                        400, 30);
-                renderer.DrawString("    Drücke {B} um zurück zum Menü zu gelangen\n Drücke {A} um den Schwierigkeitsgrad zu ändern", _font2, _displayFooter, Color.Black);
+                renderer.DrawString("    Drücke {B} um zurück zum Menü zu gelangen\n Drücke {A} um den Schwierigkeitsgrad zu ändern", _footerFont, _displayFooter, Color.Black);
             }
         }
         public void Initialize()
@@ -125,12 +125,12 @@ namespace FlyingBird.Core.Scenes
             if (!Program.GDI)
             {
                 _font = new DirectXFont(new Typeface {FamilyName = "Segoe UI", Size = 22});
-                _font2 = new DirectXFont(new Typeface {FamilyName = "Segoe UI", Size = 18});
+                _footerFont = new DirectXFont(new Typeface {FamilyName = "Segoe UI", Size = 18});
             }
             else
             {
                 _font = new GdiFont(new Typeface {FamilyName = "Segoe UI",Size = 22});
-                _font2 = new GdiFont(new Typeface {FamilyName = "Segoe UI", Size = 18});
+                _footerFont = new GdiFont(new Typeface {FamilyName = "Segoe UI", Size = 18});
             }
         }
 

@@ -23,7 +23,7 @@ namespace FlyingBird.Core.Scenes
         private readonly Rectangle _creditsDisplay = new Rectangle(265, 210, 400, 100);
         private readonly Rectangle _closeDisplay = new Rectangle(280, 240, 400, 100);
         private readonly Rectangle _authorDisplay = new Rectangle(5, 460, 300, 100);
-        private IFont _menuFont,_author;
+        private IFont _menuFont,_authorFont;
         private int _menuPos;
         private ITexture _arrow;
         private Vector2 _arrowPos;
@@ -146,18 +146,18 @@ namespace FlyingBird.Core.Scenes
             renderer.DrawString("Einstellungen", _menuFont, _optionDisplay, Color.Black);
             renderer.DrawString("Mitwirkende", _menuFont, _creditsDisplay, Color.Black);
             renderer.DrawString("Beenden", _menuFont, _closeDisplay, Color.Black);
-            renderer.DrawString("©CalveRo", _author, _authorDisplay, Color.Black);
+            renderer.DrawString("©CalveRo", _authorFont, _authorDisplay, Color.Black);
 
             renderer.DrawTexture(_arrow, _arrowPos, Color.White);
 
             if (!InputMode.IsGamePadSupported)
             {
-                renderer.DrawString("Navigation: Pfeiltasten | Bestätigen: Enter", _author,
+                renderer.DrawString("Navigation: Pfeiltasten | Bestätigen: Enter", _authorFont,
                     new Rectangle(360, 460, 300, 30), Color.Black);
             }
             else
             {
-                renderer.DrawString("Navigation: D-Pad | Bestätigen: A", _author,
+                renderer.DrawString("Navigation: D-Pad | Bestätigen: A", _authorFont,
                 new Rectangle(410, 460, 300, 30), Color.Black);
 
             }
@@ -181,12 +181,12 @@ namespace FlyingBird.Core.Scenes
             if (!Program.GDI)
             {
                 _menuFont = new DirectXFont(new Typeface { FamilyName = "Segoe UI", Size = 22 });
-                _author = new DirectXFont(new Typeface { FamilyName = "Segoe UI", Size = 15 });
+                _authorFont = new DirectXFont(new Typeface { FamilyName = "Segoe UI", Size = 15 });
             }
             else
             {
                _menuFont = new GdiFont(new Typeface {FamilyName = "Segoe UI",Size = 22});
-                _author = new GdiFont(new Typeface { FamilyName = "Segoe UI", Size = 15 });
+                _authorFont = new GdiFont(new Typeface { FamilyName = "Segoe UI", Size = 15 });
             }
             _arrow = (ITexture)ContentStorage.GetContent("arrow");
 
