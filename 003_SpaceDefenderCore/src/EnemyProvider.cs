@@ -30,12 +30,12 @@ namespace SpaceDefender.Core
 
         private readonly List<Enemy> _enemies;
         private float _elapsed;
-        private bool _flag;
+        private bool _battleStarted;
 
         private readonly List<Projectile> _projectiles;
         private readonly InputManager _input;
-        private readonly DirectXTexture _projectile1;
-        private readonly DirectXTexture _projectile2;
+        private readonly DirectXTexture _lightProjectileTexture;
+        private readonly DirectXTexture _heavyProjectileTexture;
 
         /// <summary>
         /// Index into _enemies of the current enemy; once it passes the last index the level is
@@ -109,8 +109,8 @@ namespace SpaceDefender.Core
                 _enemies.Add(enemy);
             }
 
-            _projectile1 = (DirectXTexture)content.GetContent("GameProjectile1");
-            _projectile2 = (DirectXTexture)content.GetContent("GameProjectile2");
+            _lightProjectileTexture = (DirectXTexture)content.GetContent("GameProjectile1");
+            _heavyProjectileTexture = (DirectXTexture)content.GetContent("GameProjectile2");
         }
 
         public void Tick(float elapsed)
@@ -124,11 +124,11 @@ namespace SpaceDefender.Core
                 _elapsed += elapsed;
             else
             {
-                // _flag makes sure the first enemy is set only once, so the enemy chosen later by
-                // _index is not reset to _enemies[0].
-                if (!_flag)
+                // _battleStarted makes sure the first enemy is set only once, so the enemy chosen
+                // later by _index is not reset to _enemies[0].
+                if (!_battleStarted)
                 {
-                    _flag = true;
+                    _battleStarted = true;
                     // Assumes the map has at least one enemy; an empty list throws here.
                     _currentEnemy = _enemies[0];
                 }
@@ -174,7 +174,7 @@ namespace SpaceDefender.Core
             {
                 _projectiles.Add(new Projectile
                 {
-                    Texture = _projectile1,
+                    Texture = _lightProjectileTexture,
                     Damage = (int)_player.Damage,
                     Position = new Vector2(_player.Position.X + _player.Size.X - 2f, _player.Position.Y + _player.SizeYDividedTwo),
                     Speed = 5f,
@@ -186,7 +186,7 @@ namespace SpaceDefender.Core
             {
                 _projectiles.Add(new Projectile
                 {
-                    Texture = _projectile2,
+                    Texture = _heavyProjectileTexture,
                     Damage = (int)_player.Damage * 3,
                     Position = new Vector2(_player.Position.X + _player.Size.X - 2f, _player.Position.Y + _player.SizeYDividedTwo),
                     Speed = 3f,
@@ -208,7 +208,7 @@ namespace SpaceDefender.Core
                     {
                         _projectiles.Add(new Projectile
                         {
-                            Texture = _projectile1,
+                            Texture = _lightProjectileTexture,
                             Damage = _currentEnemy.Damage,
                             Position = new Vector2(_currentEnemy.Position.X + 2, _currentEnemy.Position.Y + _currentEnemy.SizeYDividedTwo),
                             Speed = -5f,
@@ -220,7 +220,7 @@ namespace SpaceDefender.Core
                     {
                         _projectiles.Add(new Projectile
                         {
-                            Texture = _projectile2,
+                            Texture = _heavyProjectileTexture,
                             Damage = _currentEnemy.Damage * 3,
                             Position = new Vector2(_currentEnemy.Position.X + 2, _currentEnemy.Position.Y + _currentEnemy.SizeYDividedTwo),
                             Speed = -3f,
@@ -246,10 +246,10 @@ namespace SpaceDefender.Core
                     // at j.
                     for (int j = 0; j <= _projectiles.Count - 1; j++)
                     {
-                        var proj = _projectiles[j];
+                        var other = _projectiles[j];
                         if (j != i)
                         {
-                            if (new Rectangle(projectile.Position, projectile.Size).Intersects(new Rectangle(proj.Position, proj.Size)))
+                            if (new Rectangle(projectile.Position, projectile.Size).Intersects(new Rectangle(other.Position, other.Size)))
                             {
                                 removed = true;
                                 _projectiles.RemoveAt(i);
@@ -324,8 +324,8 @@ namespace SpaceDefender.Core
                 renderer.DrawRectangle(_pen, new Rectangle(150f, 32f, 440f, 15f));
 
                 // The name is right-aligned to x = 590, the right edge of the bar.
-                float center = 590 - renderer.MeasureString(_currentEnemy.Name, _font).X;
-                renderer.DrawString(_currentEnemy.Name, _font, new Vector2(center, 11f), Color.White);
+                float nameX = 590 - renderer.MeasureString(_currentEnemy.Name, _font).X;
+                renderer.DrawString(_currentEnemy.Name, _font, new Vector2(nameX, 11f), Color.White);
 
                 renderer.FillRectangle(Color.Red, new Rectangle(151f, 33f, 438 * _currentEnemy.HealthPercentage / 100, 13f));
                 renderer.FillRectangle(Color.White, new Rectangle(151f, 33f, 438 * _currentEnemy.ShieldPercentage / 100, 13f));
