@@ -17,7 +17,7 @@ namespace SpaceDefender.Core.Effects
         private readonly DirectXFont _font;
         private string _currentMessage = "";
         private float _duration;
-        private float _durationLeft;
+        private float _shownTime;
         private Message _curMsg;
 
         public MessageProvider(List<Message> messages)
@@ -34,7 +34,7 @@ namespace SpaceDefender.Core.Effects
 
             _currentMessage = "";
             _duration = 0;
-            _durationLeft = 0;
+            _shownTime = 0;
             _curMsg = null;
         }
 
@@ -59,14 +59,14 @@ namespace SpaceDefender.Core.Effects
 
             // The time counter grows once per tick while a message is shown.
             if (_curMsg != null && !_curMsg.AlreadyShowed)
-                _durationLeft += elapsed;
+                _shownTime += elapsed;
 
             // When the counted time reaches the duration, the message is marked shown and cleared.
             // A zero duration clears it on its first due tick.
-            if (_durationLeft >= _duration && _curMsg != null)
+            if (_shownTime >= _duration && _curMsg != null)
             {
                 _curMsg.AlreadyShowed = true;
-                _durationLeft = 0;
+                _shownTime = 0;
                 _duration = 0;
                 _currentMessage = "";
             }
