@@ -28,7 +28,7 @@ namespace SpaceDefender.Core {
         /// <summary>
         /// Elapsed time gathered since the last charge refill step; reset to 0 after each step.
         /// </summary>
-        private float _currentCharge;
+        private float _chargeTimer;
         private readonly InputManager _input;
         private Vector2 _target;
         private readonly DirectXTexture _playerTexture;
@@ -103,10 +103,10 @@ namespace SpaceDefender.Core {
 
         public override void Tick(float elapsed)
         {
-            _currentCharge += elapsed;
+            _chargeTimer += elapsed;
             // Refill in steps, not per frame: with ChargeTime 200 and difficulty 2, charge gains
             // 1.4 about every 200 time units.
-            if(_currentCharge >= ChargeTime)
+            if(_chargeTimer >= ChargeTime)
             {
                 // Clamps to 100: at 99 with a step of 1.4 the result is 100, not 100.4.
                 if(Charge < 100 - _chargeReg)
@@ -116,7 +116,7 @@ namespace SpaceDefender.Core {
                 else {
                     Charge = 100;
                 }
-                _currentCharge = 0;
+                _chargeTimer = 0;
             }
 
 
@@ -325,9 +325,9 @@ namespace SpaceDefender.Core {
         private Vector2 Gravity(float elapsed, Vector2 currentVelocity) {
             // Elapsed is taken as milliseconds; 9.81 per second is scaled to this tick, e.g. 16 ms
             // adds about 0.157.
-            var elapasedInSec = elapsed / 1000;
-            var hurryFactor = 9.81f * elapasedInSec;
-            var returnvalue = new Vector2(currentVelocity.X, currentVelocity.Y + hurryFactor);
+            var elapsedInSeconds = elapsed / 1000;
+            var velocityChange = 9.81f * elapsedInSeconds;
+            var returnvalue = new Vector2(currentVelocity.X, currentVelocity.Y + velocityChange);
             return returnvalue;
         }
     }
