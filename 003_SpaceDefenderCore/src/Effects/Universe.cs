@@ -15,7 +15,7 @@ namespace SpaceDefender.Core.Effects
     {
         private readonly DirectXTexture _comets;
         private readonly List<Vector2> _cometList;
-        private readonly GameRandom _ramdom;
+        private readonly GameRandom _random;
         private float _elapsedTime;
         /// <summary>
         /// The first comet comes after 2000 ms. Later gaps are drawn between 1000 and 3000.
@@ -28,7 +28,7 @@ namespace SpaceDefender.Core.Effects
         {
             _comets = (DirectXTexture) SGL.Components.Get<ContentStorage>().GetContent("Universe_CometsTexture");
             _cometList = new List<Vector2>();
-            _ramdom = new GameRandom();
+            _random = new GameRandom();
             IsEnabled = true;
         }
 
@@ -51,9 +51,9 @@ namespace SpaceDefender.Core.Effects
             {
                 // Resetting to zero rather than subtracting drops any overshoot past the interval.
                 _elapsedTime = 0;
-                _nextComet = (_ramdom.Next(1000, 3000));
+                _nextComet = (_random.Next(1000, 3000));
                 // The x range matches the 640-wide view, and every comet starts at y 0.
-                _cometList.Add(new Vector2(_ramdom.Next(0, 640), 0));
+                _cometList.Add(new Vector2(_random.Next(0, 640), 0));
             }
 
             foreach (Vector2 cometVector in _cometList)
