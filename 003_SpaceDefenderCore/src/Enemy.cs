@@ -70,8 +70,7 @@ namespace SpaceDefender.Core
                     return 0;
                 }
 
-                int perc = ((100 * Health) / MaxHealth);
-                return perc;
+                return 100 * Health / MaxHealth;
             }
         }
 
@@ -84,8 +83,7 @@ namespace SpaceDefender.Core
                     return 0;
                 }
 
-                int perc = ((100 * Shield) / MaxShield);
-                return perc;
+                return 100 * Shield / MaxShield;
             }
         }
 
@@ -226,8 +224,7 @@ namespace SpaceDefender.Core
         {
             float timeInSeconds = elapsed/1000f;
             float velocityChange = 9.81f*timeInSeconds; // y velocity
-            var vector = new Vector2(currentVelocity.X, currentVelocity.Y + velocityChange);
-            return vector;
+            return new Vector2(currentVelocity.X, currentVelocity.Y + velocityChange);
         }
 
         private class Particle : Entity

@@ -334,8 +334,7 @@ namespace SpaceDefender.Core
             }
             for (int i = 0; i < _projectiles.Count; i++)
             {
-                var projectile = _projectiles[i];
-                projectile.Render(renderer, 0f);
+                _projectiles[i].Render(renderer, 0f);
             }
         }
     }

@@ -327,8 +327,7 @@ namespace SpaceDefender.Core {
             // adds about 0.157.
             var elapsedInSeconds = elapsed / 1000;
             var velocityChange = 9.81f * elapsedInSeconds;
-            var returnvalue = new Vector2(currentVelocity.X, currentVelocity.Y + velocityChange);
-            return returnvalue;
+            return new Vector2(currentVelocity.X, currentVelocity.Y + velocityChange);
         }
     }
 }

@@ -112,8 +112,7 @@ namespace SpaceDefender.Core.Effects
         {
             float timeInSeconds = elapsed / 1000f;
             float velocityChange = 9.81f * timeInSeconds; // y velocity
-            var vector = new Vector2(currentVelocity.X, currentVelocity.Y + velocityChange);
-            return vector;
+            return new Vector2(currentVelocity.X, currentVelocity.Y + velocityChange);
         }
     }
 }

@@ -37,8 +37,7 @@ namespace SpaceDefender.Core.Effects
             if (!IsEnabled) return;
             for (int i = 0; i < _cometList.Count; i++)
             {
-                Vector2 curComet = _cometList[i];
-                renderer.DrawTexture(_comets, curComet, Color.White);
+                renderer.DrawTexture(_comets, _cometList[i], Color.White);
             }
         }
 
@@ -51,16 +50,15 @@ namespace SpaceDefender.Core.Effects
             {
                 // Resetting to zero rather than subtracting drops any overshoot past the interval.
                 _elapsedTime = 0;
-                _nextComet = (_random.Next(1000, 3000));
+                _nextComet = _random.Next(1000, 3000);
                 // The x range matches the 640-wide view, and every comet starts at y 0.
                 _cometList.Add(new Vector2(_random.Next(0, 640), 0));
             }
 
             foreach (Vector2 cometVector in _cometList)
             {
-                Vector2 temp = cometVector;
-                temp.X += 1f;
-                temp.Y += 1f;
+                cometVector.X += 1f;
+                cometVector.Y += 1f;
             }
         }
     }
