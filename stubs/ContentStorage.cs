@@ -1,5 +1,5 @@
 // Stand-in for the Sharpex2D engine's static content store of the older API, which FlyingBird
-// uses. It is compiled into FlyingBird only: part 003 imports the newer Content.Storage beside it.
+// uses. It is compiled into FlyingBird only: SpaceDefender imports the newer Content.Storage beside it.
 namespace Sharpex2D.Framework.Content
 {
     /// <summary>
